@@ -50,4 +50,12 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control
     {
         string Path { get; }
     }
+
+    public interface IInputStream : System.IDisposable
+    {
+    }
+
+    public interface IStorageFolder
+    {
+    }
 }

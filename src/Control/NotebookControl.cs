@@ -109,13 +109,6 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control
                             // サムネイル作成失敗では処理失敗としない
                             Debug.WriteLine("ImageControl#CreateThumbnailIfSupport error. mesage=" + te.Message + ", stackTrace=" + te.StackTrace);
                         }
-                        // A failed image thumbnail aborts creation even though the catch above
-                        // logs it as non-fatal, and the page files already written in noteDir stay
-                        // in place.
-                        if (null == thumbnailiStorageFile)
-                        {
-                            throw new Exception("thumbnail create error.");
-                        }
                         if (null != thumbnailiStorageFile)
                         {
                             ListControl.UpdateThumbnailFileInfo(newNotebookListData, thumbnailiStorageFile);

@@ -811,7 +811,7 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Dialog
                     // i counts finished files, whatever their outcome. The check below uses it to
                     // skip the question after the last file.
                     i++;
-                    iar = this.BeginInvoke(new SetProgressValueDelegate(this.SetProgressValue), new object[] { progress.Maximum });
+                    iar = this.BeginInvoke(new ProgressAddValueDelegate(this.ProgressAddValue));
                     this.BeginInvoke(new UpdateFileNameDelegate(UpdateFileName), new object[] { "" });
                     // The question appears only for a pending, unconfirmed request with files
                     // still left. A request on the last file is simply dropped.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Pelvitia.MyCloudBoard.Device.Desktop.Common;
-using Windows.Storage;
 
 namespace Pelvitia.MyCloudBoard.Device.Desktop.Control.Common
 {

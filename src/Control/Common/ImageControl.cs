@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using Windows.Storage;
 
 namespace Pelvitia.MyCloudBoard.Device.Desktop.Control.Common
 {

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Runtime.Serialization;
-using Windows.Storage;
 
 namespace Pelvitia.MyCloudBoard.Device.Desktop.Control.Data
 {

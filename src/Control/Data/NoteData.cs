@@ -4,7 +4,7 @@ using System.Linq;
 using Pelvitia.MyCloudBoard.Device.Desktop.Common;
 using System.Runtime.Serialization;
 using Pelvitia.MyCloudBoard.Device.Desktop.Control.Common;
-using Pelvitia.MyCloudBoard.Device.Desktop.Control.Common.DDCCode;
+using static Pelvitia.MyCloudBoard.Device.Desktop.Control.Common.DDCCode;
 
 namespace Pelvitia.MyCloudBoard.Device.Desktop.Control.Data
 {

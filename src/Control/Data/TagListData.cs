@@ -1,6 +1,6 @@
 using Pelvitia.MyCloudBoard.Device.Desktop.Common;
 using System.Runtime.Serialization;
-using Pelvitia.MyCloudBoard.Device.Desktop.Control.Common.DDCCode;
+using static Pelvitia.MyCloudBoard.Device.Desktop.Control.Common.DDCCode;
 
 namespace Pelvitia.MyCloudBoard.Device.Desktop.Control.Data
 {

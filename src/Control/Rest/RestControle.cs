@@ -1,14 +1,11 @@
 using System;
 using System.Threading.Tasks;
-using Windows.Data.Json;
-using Windows.Storage;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
 
 using Pelvitia.MyCloudBoard.Device.Desktop.Common;
-using Pelvitia.MyCloudBoard.Device.Desktop.LogControl;
 
 using Pelvitia.MyCloudBoard.Device.Desktop.Control.Common;
 using Pelvitia.MyCloudBoard.Device.Desktop.Control.Data;

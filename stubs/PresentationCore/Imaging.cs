@@ -98,7 +98,7 @@ namespace System.Windows.Media.Imaging
     }
 
     /// <summary>
-    /// 画像のデコーダ：ストリームを生成時に読み切る
+    /// 画像のデコーダ：ストリームを生成時に読み切る（一時ファイル経由）
     /// </summary>
     public abstract class BitmapDecoder
     {
@@ -108,14 +108,27 @@ namespace System.Windows.Media.Imaging
 
         protected BitmapDecoder(Stream bitmapStream)
         {
-            using (Image decoded = Image.FromStream(bitmapStream))
+            // libgdiplus reads the EXIF properties only when it loads from a file.
+            string tempPath = Path.GetTempFileName();
+            try
             {
-                ushort? orientation = null;
-                if (0 <= Array.IndexOf(decoded.PropertyIdList, PROPERTY_ORIENTATION))
+                using (FileStream temp = File.Create(tempPath))
                 {
-                    orientation = BitConverter.ToUInt16(decoded.GetPropertyItem(PROPERTY_ORIENTATION).Value, 0);
+                    bitmapStream.CopyTo(temp);
                 }
-                _Frames.Add(new BitmapFrame(new Bitmap(decoded), new BitmapMetadata(orientation)));
+                using (Image decoded = Image.FromFile(tempPath))
+                {
+                    ushort? orientation = null;
+                    if (0 <= Array.IndexOf(decoded.PropertyIdList, PROPERTY_ORIENTATION))
+                    {
+                        orientation = BitConverter.ToUInt16(decoded.GetPropertyItem(PROPERTY_ORIENTATION).Value, 0);
+                    }
+                    _Frames.Add(new BitmapFrame(new Bitmap(decoded), new BitmapMetadata(orientation)));
+                }
+            }
+            finally
+            {
+                File.Delete(tempPath);
             }
         }
 

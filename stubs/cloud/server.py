@@ -225,6 +225,7 @@ def parse_multipart(body, boundary):
 
 class Handler(BaseHTTPRequestHandler):
     protocol_version = "HTTP/1.1"
+    disable_nagle_algorithm = True
     cloud = None
 
     def do_POST(self):

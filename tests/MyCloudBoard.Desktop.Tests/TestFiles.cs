@@ -76,7 +76,8 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Tests
 
         public static Size ImageSize(string path)
         {
-            using (var image = System.Drawing.Image.FromFile(path))
+            using (var stream = new MemoryStream(File.ReadAllBytes(path)))
+            using (var image = System.Drawing.Image.FromStream(stream))
             {
                 return image.Size;
             }

@@ -1,6 +1,7 @@
 // Stand-in for WPF's imaging (PresentationCore) under Mono: the transforms that the program's
 // thumbnail code uses. Only scaling is needed there.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace System.Windows.Media
 {
@@ -42,30 +43,8 @@ namespace System.Windows.Media
 
         public List<Transform> Children { get { return _Children; } }
 
-        internal override double ScaleX
-        {
-            get
-            {
-                double scale = 1;
-                foreach (Transform child in _Children)
-                {
-                    scale *= child.ScaleX;
-                }
-                return scale;
-            }
-        }
+        internal override double ScaleX { get { return _Children.Aggregate(1.0, (scale, child) => scale * child.ScaleX); } }
 
-        internal override double ScaleY
-        {
-            get
-            {
-                double scale = 1;
-                foreach (Transform child in _Children)
-                {
-                    scale *= child.ScaleY;
-                }
-                return scale;
-            }
-        }
+        internal override double ScaleY { get { return _Children.Aggregate(1.0, (scale, child) => scale * child.ScaleY); } }
     }
 }

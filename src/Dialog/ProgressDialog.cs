@@ -863,8 +863,6 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Dialog
 
         private delegate void ProgressAddValueDelegate();
 
-        private delegate void SetProgressValueDelegate(int value);
-
         private delegate void UpdateFileNameDelegate(string value);
 
         private delegate void ShowCancelMessageDelegate();

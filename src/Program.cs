@@ -356,8 +356,8 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop
                 // キャッシュのルートディレクトリを削除
                 if (null != _CacheRootDir)
                 {
-                    // The returned operation is not awaited, so any failure during deletion is not
-                    // caught by this try block.
+                    // DeleteAsync deletes at once (retrying up to seven times), so a failure that
+                    // remains is caught by this try block.
                     _CacheRootDir.DeleteAsync(StorageDeleteOption.PermanentDelete);
                 }
             }

@@ -231,7 +231,8 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Common
             //要素処理
             if (!skip)
             {
-              string[] keyAndValues = line.Split('=');
+              // 値は最初の'='以降すべて（ファイル名に'='を含むことがある）
+              string[] keyAndValues = line.Split(new char[] { '=' }, 2);
               // Lines without '=' are ignored in every section.
               if (2 <= keyAndValues.Length)
               {

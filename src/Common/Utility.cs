@@ -103,11 +103,13 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Common
 
       // Characters just before the last '.' are removed, so the extension survives. Example:
       // folder 200 + separator 1 + name 60 = 261, which is over 254, so 7 characters before the
-      // dot are removed.
+      // dot are removed. A name without '.' loses its last characters; no more characters than
+      // stand before the dot are removed.
       if (maxLength < length)
       {
         int pIdx = filename.LastIndexOfAny(new char[] { '.' });
-        int dest = length - maxLength;
+        if (pIdx < 0) { pIdx = filename.Length; }
+        int dest = Math.Min(length - maxLength, pIdx);
         int tmp = pIdx - dest;
         filename = filename.Remove(tmp, dest);
       }
@@ -145,7 +147,9 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Common
           //applications.goodnotes.notebook_4_MB3_test.monthx2_1317885276515_201109061456_S.pdf から_を消して
           //applications.goodnotes.notebook_4_MB3_teste.monthx2_1317704788227_201109061456_S.pdf のように_が消えてしまうと
           //アップロードしたファイルがなかなか削除できなかったので末尾から消去していくようにした
+          // '.'がない、または先頭だけにある場合は末尾の1文字を消す
           int pIdx = filename.LastIndexOfAny(new char[] { '.' });
+          if (pIdx < 1) { pIdx = filename.Length; }
           filename = filename.Remove(pIdx - 1, 1);
         }
       }

@@ -332,6 +332,10 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Dialog
                 }
                 catch
                 {
+                    // 想定外の例外でも終了報告を出し、ダイアログを閉じられるようにする（全ファイル失敗扱い）
+                    this.BeginInvoke(new EndProcessDelegate(EndProcess), new object[] { new List<string>(), this._SendFilePathList, new List<string>(),
+                                                                                      new List<string>(), new List<string>(),
+                                                                                      new List<string>(), new StringBuilder(ControlCommon.ResourceManager.GetMessage("WDCE1005", new string[] { })) });
                 }
             });
         }

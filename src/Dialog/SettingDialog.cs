@@ -182,9 +182,6 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Dialog
         private void SaveSetting()
         {
             bool isSuccess = false;
-            // This is written to the entity before validation. If a check below returns early, the
-            // entity already holds the new flag but keeps its old LoginId and Password.
-            _CommonSetting.IsAutoLogin = rbtOnAutoLogin.Checked;
 
             // Only the mail address is trimmed, so a blank address fails the check, while a
             // password of only spaces counts as entered.
@@ -193,7 +190,7 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Dialog
             bool exstingLoginId = loginId != null && loginId.Length > 0;
             bool exstingPassword = password != null && password.Length > 0;
 
-            if (_CommonSetting.IsAutoLogin)
+            if (rbtOnAutoLogin.Checked)
             {
                 // The both-empty case must be tested first so that it gets its own message rather
                 // than the mail-only one.
@@ -217,12 +214,15 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Dialog
                 }
                 lblErrorMessage.Text = string.Empty;
 
+                // 入力チェックを通った後で設定に反映する
+                _CommonSetting.IsAutoLogin = true;
                 _CommonSetting.LoginId = loginId;
                 _CommonSetting.Password = password;
             }
             else
             {
                 // Turning auto-login off clears any stored credentials instead of keeping them.
+                _CommonSetting.IsAutoLogin = false;
                 _CommonSetting.LoginId = null;
                 _CommonSetting.Password = null;
             }

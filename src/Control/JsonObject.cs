@@ -62,9 +62,8 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control
             {
                 throw new MCNPortBaseException();
             }
-            // Parsing uses the current culture, so a decimal point may fail where comma is the
-            // separator.
-            return double.Parse(this[name].ToString());
+            // JSONの数値は常に'.'を小数点とする
+            return double.Parse(this[name].ToString(), System.Globalization.CultureInfo.InvariantCulture);
         }
 
 
@@ -118,9 +117,7 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control
             {
                 object current = this[key];
 
-                // Values are written raw: strings get no quotes or escaping, so the output is not
-                // always valid JSON.
-                builder.AppendFormat("{0}\"{1}\":{2}", delim, key, Stringify(current));
+                builder.AppendFormat("{0}{1}:{2}", delim, Stringify(key), Stringify(current));
 
                 delim = ",";
             }
@@ -130,8 +127,7 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control
         }
 
         /// <summary>
-        /// Nested objects and arrays are written without their own braces or brackets, and array
-        /// items get empty keys.
+        /// 値の文字列化（入れ子のオブジェクトは{}、配列は[]で囲み、文字列は引用符で囲んでエスケープする）
         /// </summary>
         private string Stringify(object current)
         {
@@ -139,27 +135,37 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control
             string delim = "";
             if (current is JsonObject)
             {
-                JsonObject currentObj = current as JsonObject;
-                foreach (string key in currentObj.Keys)
-                {
-                    object val = currentObj[key];
-
-                    builder.AppendFormat("{0}\"{1}\":{2}", delim, key, Stringify(val));
-                    delim = ",";
-                }
+                return (current as JsonObject).Stringify();
             }
             else if (current is JsonArray)
             {
                 JsonArray currentArr = current as JsonArray;
+                builder.Append("[");
                 foreach (object item in currentArr)
                 {
-                    builder.AppendFormat("{0}\"\":{1}", delim, Stringify(item));
+                    builder.AppendFormat("{0}{1}", delim, Stringify(item));
                     delim = ",";
                 }
+                builder.Append("]");
+            }
+            else if (current is string)
+            {
+                builder.Append("\"");
+                foreach (char c in (string)current)
+                {
+                    if ('"' == c || '\\' == c) { builder.Append('\\').Append(c); }
+                    else if (c < ' ') { builder.AppendFormat("\\u{0:x4}", (int)c); }
+                    else { builder.Append(c); }
+                }
+                builder.Append("\"");
+            }
+            else if (current is bool)
+            {
+                return (bool)current ? "true" : "false";
             }
             else
             {
-                return current.ToString();
+                return null == current ? "null" : Convert.ToString(current, System.Globalization.CultureInfo.InvariantCulture);
             }
 
             return builder.ToString();

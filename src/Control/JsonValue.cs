@@ -65,13 +65,19 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control
                             current.Add(name, obj);
                             break;
                         }
-                    // Each array item is parsed as an object; scalar items yield empty objects
-                    // because only child elements are read.
+                    // Scalar items are stored as their text, like scalar members; other items are
+                    // parsed as objects.
                     case XmlType.array:
                         {
                             JsonArray arr = new JsonArray();
                             foreach (System.Xml.Linq.XElement item in XObj.Elements())
                             {
+                                XmlType itemType = GetElementType(item);
+                                if (XmlType.@string == itemType || XmlType.number == itemType || XmlType.boolean == itemType)
+                                {
+                                    arr.Add(item.Value);
+                                    continue;
+                                }
                                 JsonObject obj = new JsonObject();
                                 ParseXml(item, obj);
                                 arr.Add(obj);

@@ -391,7 +391,7 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control
             }
 
             // done
-            return new NotebookResultEntity(DDCCode.DataControlResultType.Normal, resultNoteData);
+            return new NotebookResultEntity(DDCCode.DataControlResultType.Normal, noteData);
         }
 
 

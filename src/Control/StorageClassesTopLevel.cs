@@ -45,12 +45,10 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control
         public ulong Size
         {
             get { return (ulong)InternalStream.Length; }
-            // Any assigned size discards the current stream and replaces it with Stream.Null,
-            // after which Length reads 0; the old stream is not closed.
             set
             {
-                //値は無視し Null を設定する（空を取得するのは継続して可能）
-                InternalStream = Stream.Null;
+                // ストリームの長さを指定サイズにする（0なら空にする）
+                InternalStream.SetLength((long)value);
             }
         }
         public void Dispose() { InternalStream.Dispose(); }

@@ -49,6 +49,7 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control
                 RegistryKey rk = Registry.ClassesRoot.OpenSubKey(fileInfo.Extension.ToLower());
                 if( null!=rk ){
                     object cnt= rk.GetValue("Content Type");
+                    rk.Dispose();
                     if (null != cnt)
                     {
                         type = cnt.ToString();

@@ -34,9 +34,9 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control
         {
             get
             {
-                // With the trailing separator always present, this returns the full path of the
-                // folder itself, not its last segment.
-                return System.IO.Path.GetDirectoryName(directoryPath);
+                // 末尾の区切り文字を除いた最後の要素がフォルダ名
+                string path = directoryPath.TrimEnd('\\', '/');
+                return path.Substring(path.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
             }
         }
 
@@ -130,9 +130,16 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control
                     throw lastException;
 
                 case CreationCollisionOption.ReplaceExisting:
-                // Both options overwrite an existing file, since File.Create truncates it.
-                case CreationCollisionOption.FailIfExists:
+                    // File.Create truncates an existing file.
                     using (File.Create(filePath))
+                    {
+                    }
+
+                    return new StorageFile(filePath);
+
+                case CreationCollisionOption.FailIfExists:
+                    // CreateNew throws an IOException if the file exists.
+                    using (File.Open(filePath, FileMode.CreateNew))
                     {
                     }
 

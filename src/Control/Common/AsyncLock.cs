@@ -19,7 +19,6 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control.Common
         public AsyncLock()
         {
             _Semaphore = new AsyncSemaphore(1);
-            _Releaser = Task.Factory.StartNew(() => new Releaser(this));
         }
 
         /**
@@ -29,11 +28,9 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control.Common
         */
         public Releaser LockAsync()
         {
-            var wait = _Semaphore.WaitAsync();
-            return wait.IsCompleted ?
-                    _Releaser.Result :
-                    wait.ContinueWith((_) => new Releaser(this), CancellationToken.None, TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default)
-                    .Result;
+            // Releaserはロックを取得したスレッドで作成する（スレッド初期化のため）
+            _Semaphore.WaitAsync().Wait();
+            return new Releaser(this);
         }
         /**
         * セマフォ取得
@@ -46,7 +43,6 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control.Common
         }
 
         private readonly AsyncSemaphore _Semaphore;
-        private readonly Task<Releaser> _Releaser;
     }
 
     /**

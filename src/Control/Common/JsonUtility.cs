@@ -193,16 +193,16 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control.Common
             Int64 retVal = defaultValue;
             try
             {
-                // Int64.MaxValue converts to exactly 2^63 as a double, so a value equal to it
-                // passes the upper check while sitting just outside the Int64 range.
+                // Int64.MaxValue converts to exactly 2^63 as a double, which is outside the Int64
+                // range, so values from 2^63 up return Int64.MaxValue directly.
                 double tmpNum = parent.GetNamedNumber(name);
                 if (Int64.MinValue > tmpNum)
                 {
                     tmpNum = Int64.MinValue;
                 }
-                else if (Int64.MaxValue < tmpNum)
+                else if (Int64.MaxValue <= tmpNum)
                 {
-                    tmpNum = Int64.MaxValue;
+                    return Int64.MaxValue;
                 }
                 // Above 2^53 a double cannot hold every integer, so large IDs may come back off by
                 // a few units.

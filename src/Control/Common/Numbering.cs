@@ -31,9 +31,7 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control.Common
         /// <returns>一時ID</returns>
         public static string GetTemporaryContentsID()
         {
-            // An empty string does not start with '-', so IsTemporaryId returns false for this
-            // value.
-            return "";
+            return "-1";
         }
 
         /// <summary>

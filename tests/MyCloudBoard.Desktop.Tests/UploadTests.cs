@@ -49,7 +49,12 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Tests
             StorageFolder drawer = CacheDirectoryAccesor.GetDrawersDirAsync(SessionEntity.UserId, LocalCacheManager.DrawerId);
             try
             {
-                return NotebookControl.CreateNotebookAsync(note, notebook, false).Result;
+                NotebookResultEntity result = NotebookControl.CreateNotebookAsync(note, notebook, false);
+                if (DDCCode.DataControlResultType.Normal == result.Result)
+                {
+                    Assert.Same(note, result.resultNoteData);
+                }
+                return result.Result;
             }
             finally
             {
@@ -61,7 +66,7 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Tests
         public void ResultFileOfJpegAndPdfUploadsBothNotebooks()
         {
             string folder = TestFiles.NewFolder(_Fixture);
-            string jpeg = TestFiles.Image(folder, "scan001.jpg", 1200, 800, 6);
+            string jpeg = TestFiles.Image(folder, "scan=001.jpg", 1200, 800, 6);
             string pdf = TestFiles.Text(folder, "scan002.pdf", "%PDF-1.4\n%scanned\n");
             var parser = new ResultFileParser(TestFiles.ResultFile(folder,
                 "[INFO]\nApplication=ScanSnap Manager\nFileDesc=PFUFILELISTFORMAT\n[FILES]\nFile1=" + jpeg + "\nFile2=" + pdf + "\n"));
@@ -76,7 +81,7 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Tests
             CertificationControl.LogoutAsync();
 
             string stored;
-            TestFiles.Manifest photo = TestFiles.StoredNotebook(_Fixture, "scan001", out stored);
+            TestFiles.Manifest photo = TestFiles.StoredNotebook(_Fixture, "scan=001", out stored);
             Assert.Equal(new[] { long.Parse(tags[0].DDC_tlist_tagId) }, photo.TagIds);
             Assert.Equal(File.ReadAllBytes(jpeg), File.ReadAllBytes(Path.Combine(stored, photo.Attachments[0].File)));
             System.Drawing.Size thumbnail = TestFiles.ImageSize(Path.Combine(stored, photo.Thumbnail));

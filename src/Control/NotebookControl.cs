@@ -327,8 +327,6 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Control
         /// <returns>作成した手帳の一覧エンティティ</returns>
         public static NotebookResultEntity CreateNotebookAsync(NoteData noteData, NotebookListData notebookListData, Boolean isOfflineMode = false)
         {
-            // 戻り値：オンラインでない場合(ネットワーク設定がオフライン、もしくは接続できていない)
-            NoteData resultNoteData = new NoteData() { };
             // Offline returns the input note unchanged with an Offline result and leaves the sync
             // status untouched.
             if (isOfflineMode || Utility.IsOnline() == false)

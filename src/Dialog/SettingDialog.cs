@@ -214,18 +214,17 @@ namespace Pelvitia.MyCloudBoard.Device.Desktop.Dialog
                 }
                 lblErrorMessage.Text = string.Empty;
 
-                // 入力チェックを通った後で設定に反映する
-                _CommonSetting.IsAutoLogin = true;
                 _CommonSetting.LoginId = loginId;
                 _CommonSetting.Password = password;
             }
             else
             {
                 // Turning auto-login off clears any stored credentials instead of keeping them.
-                _CommonSetting.IsAutoLogin = false;
                 _CommonSetting.LoginId = null;
                 _CommonSetting.Password = null;
             }
+            // 入力チェックを通った後で設定に反映する
+            _CommonSetting.IsAutoLogin = rbtOnAutoLogin.Checked;
 
             try
             {
